@@ -65,16 +65,21 @@ namespace PagedDataGridControls
                     this.comboGoTo.Items.Add(item);
                 }
                 // Selecting the first picker item raises comboGoTo_SelectionChanged, which loads
-                // page 1; with no rows nothing is shown and CurrentPosition keeps its old value.
+                // page 1; with no rows the grid shows the empty table and CurrentPosition is 0.
                 if (AllRowCount > 0)
                 {
                     this.CurrentPosition = 1;
                     this.comboGoTo.SelectedIndex = 0;
                 }
+                else
+                {
+                    this.CurrentPosition = 0;
+                    this.dataGrid.DataContext = this.MyTempContext;
+                }
             }
         }
         public void ResetMyDataSource() {
-            this.dataGrid = null;
+            this.dataGrid.DataContext = null;
         }
         private RoutedUICommand nextCmd = new RoutedUICommand();
         private RoutedUICommand previousCmd = new RoutedUICommand();
@@ -98,7 +103,7 @@ namespace PagedDataGridControls
         private void firstCmd_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             this.CurrentPosition = 1;
-            this.RefreshPage();
+            this.comboGoTo.SelectedIndex = this.CurrentPosition - 1;
         }
         private void RefreshPage()
         {
@@ -142,7 +147,7 @@ namespace PagedDataGridControls
         private void lastCmd_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             this.CurrentPosition = this.AllPosition;
-            this.RefreshPage();
+            this.comboGoTo.SelectedIndex = this.CurrentPosition - 1;
         }
 
         private void lastCmd_CanExecuted(object sender, CanExecuteRoutedEventArgs e)
@@ -167,7 +172,7 @@ namespace PagedDataGridControls
         private void nextCmd_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             this.CurrentPosition += 1;
-            this.RefreshPage();
+            this.comboGoTo.SelectedIndex = this.CurrentPosition - 1;
         }
 
         private void nextCmd_CanExecuted(object sender, CanExecuteRoutedEventArgs e)
@@ -190,7 +195,7 @@ namespace PagedDataGridControls
         private void previousCmd_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             this.CurrentPosition -= 1;
-            this.RefreshPage();
+            this.comboGoTo.SelectedIndex = this.CurrentPosition - 1;
         }
 
         private void previousCmd_CanExecuted(object sender, CanExecuteRoutedEventArgs e)
