@@ -16,23 +16,23 @@ namespace PagedDataGridControls
     public partial class DetailView : UserControl
     {
         /// <summary>
-        /// Registered with PagedDataGrid as owner type, so each of these properties can be
+        /// Registered with DetailView as owner type, so each of these properties can be
         /// registered only once per owner and name; the defaults are device-independent pixels.
         /// </summary>
         public static readonly DependencyProperty DetailHeaderWidthProperty
-           = DependencyProperty.Register("DetailHeaderWidth", typeof(int), typeof(PagedDataGrid),
+           = DependencyProperty.Register("DetailHeaderWidth", typeof(int), typeof(DetailView),
               new UIPropertyMetadata(100));
         public static readonly DependencyProperty DetailContentWidthProperty
-           = DependencyProperty.Register("DetailContentWidth", typeof(int), typeof(PagedDataGrid),
+           = DependencyProperty.Register("DetailContentWidth", typeof(int), typeof(DetailView),
               new UIPropertyMetadata(150));
         public static readonly DependencyProperty DetailContentHeightProperty
-           = DependencyProperty.Register("DetailContentHeight", typeof(int), typeof(PagedDataGrid),
+           = DependencyProperty.Register("DetailContentHeight", typeof(int), typeof(DetailView),
               new UIPropertyMetadata(150));
         public static readonly DependencyProperty DetailImageWidthProperty
-           = DependencyProperty.Register("DetailImageWidth", typeof(int), typeof(PagedDataGrid),
+           = DependencyProperty.Register("DetailImageWidth", typeof(int), typeof(DetailView),
               new UIPropertyMetadata(480));
         public static readonly DependencyProperty DetailImageHeightProperty
-           = DependencyProperty.Register("DetailImageHeight", typeof(int), typeof(PagedDataGrid),
+           = DependencyProperty.Register("DetailImageHeight", typeof(int), typeof(DetailView),
               new UIPropertyMetadata(360));
 
         public int DetailHeaderWidth
@@ -111,8 +111,8 @@ namespace PagedDataGridControls
                         Image imgControl = new Image();
                         // Image width follows the panel's current rendered width less 120, so it
                         // is fixed at the size seen when the row was selected; a panel narrower
-                        // than 120 gives a negative width, which WPF rejects.
-                        imgControl.Width = this.ActualWidth- 120;
+                        // than 120 gives a width of 0.
+                        imgControl.Width = Math.Max(0, this.ActualWidth- 120);
                         imgControl.Height = DetailImageHeight;
                         imgControl.Stretch = Stretch.Fill;
                         imgControl.Source = imageSource;
